@@ -11,17 +11,16 @@ using Xunit;
 
 public static class Play
 {
-    // A new start with no save: the Menu opens with the given progress in memory.
+    // A new start with no save file: the Menu opens with the given progress in memory.
     public static void start(int level = 1, int exercise = 1, int replayed = 1)
     {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-        Commands.output = TextWriter.Null;
-        Commands.start(folder);
         LevelSystem.Instance.level = level;
         LevelSystem.Instance.exercise = exercise;
         LevelSystem.Instance.innerDict = new Dictionary<int, int>();
         for (int i = 1; i <= 6; i++)
             LevelSystem.Instance.innerDict[i] = replayed;
+        Commands.output = TextWriter.Null;
+        Commands.start(Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
     }
 
     public static void load(string scene, int level = 1, int exercise = 1, int replayed = 1)
@@ -53,6 +52,11 @@ public static class Play
     }
 
     public static void click(string name) { Commands.run("click " + name); }
+
+    public static bool clickable(string name)
+    {
+        return named(name).Any(go => go.GetComponent<UnityEngine.UI.Button>() is var b && b.enabled && b.interactable);
+    }
 
     // Clicks the button and tells whether the camera shook.
     public static bool shakes(string button)
