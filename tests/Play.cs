@@ -67,18 +67,27 @@ public static class Play
         return moved;
     }
 
-    // Picks rods whose lengths add up to sum, or null when none do.
-    public static List<Rectangle> adding(List<Rectangle> rods, int sum)
+    // Each choice of rods whose lengths add up to sum.
+    public static IEnumerable<List<Rectangle>> adding(List<Rectangle> rods, int sum)
     {
         if (sum == 0)
-            return new List<Rectangle>();
-        for (int i = 0; i < rods.Count; i++)
+            yield return new List<Rectangle>();
+        for (int i = 0; i < rods.Count && sum > 0; i++)
+            if (rods[i].length <= sum)
+                foreach (List<Rectangle> rest in adding(rods.Skip(i + 1).ToList(), sum - rods[i].length))
+                    yield return rest.Prepend(rods[i]).ToList();
+    }
+
+    // Splits all the rods into trains of length sum, or null when they can't be.
+    public static List<List<Rectangle>> split(List<Rectangle> rods, int sum)
+    {
+        if (rods.Count == 0)
+            return new List<List<Rectangle>>();
+        foreach (List<Rectangle> train in adding(rods, sum))
         {
-            if (rods[i].length > sum)
-                continue;
-            List<Rectangle> rest = adding(rods.Skip(i + 1).ToList(), sum - rods[i].length);
+            List<List<Rectangle>> rest = split(rods.Except(train).ToList(), sum);
             if (rest != null)
-                return rest.Prepend(rods[i]).ToList();
+                return rest.Prepend(train).ToList();
         }
         return null;
     }
