@@ -138,42 +138,20 @@ public static class Scenes
 
     private static void editor2()
     {
-        CameraShake shake = camera();
-        Editor2 editor = make("Editor2", 0, 0).AddComponent<Editor2>();
-        editor.cameraShake = shake;
-        editor.inputPanel = panel();
-        editor.targetLeft = make("TargetLeft", -15, 4);
-        editor.lessOrEqual10 = hint("LessOrEqual10", "The train may be at most 10 long.");
-        editor.moreThan1 = hint("MoreThan1", "Use more than one rod.");
+        Editor2 editor = editor<Editor2>("lessOrEqual10", "The train may be at most 10 long.");
+        wire(editor, "moreThan1", () => hint("moreThan1", "Use more than one rod."));
         check(editor.validateAndContinue);
     }
 
     private static void editor3()
     {
-        CameraShake shake = camera();
-        Editor3 editor = make("Editor3", 0, 0).AddComponent<Editor3>();
-        editor.cameraShake = shake;
-        editor.inputPanel = panel();
-        editor.targetLeft = make("TargetLeft", -15, 4);
-        editor.targetRight = make("TargetRight", 14, 4);
-        editor.lessOrEqual13 = hint("LessOrEqual13", "A train may be at most 13 long.");
-        editor.leftSide = hint("LeftSide", "Build the left train.");
-        editor.rightSide = hint("RightSide", "Build the right train.");
-        check(editor.validateAndSet);
+        check(editor<Editor3>("lessOrEqual13", "A train may be at most 13 long.").validateAndSet);
     }
 
     private static void editor4()
     {
-        CameraShake shake = camera();
-        Editor4 editor = make("Editor4", 0, 0).AddComponent<Editor4>();
-        editor.cameraShake = shake;
-        editor.inputPanel = panel();
-        editor.targetLeft = make("TargetLeft", -15, 4);
-        editor.targetRight = make("TargetRight", 14, 4);
-        editor.lessOrEqual12 = hint("LessOrEqual12", "A train may be at most 12 long.");
-        editor.leftSide = hint("LeftSide", "Build the left train.");
-        editor.rightSide = hint("RightSide", "Build the right train.");
-        editor.mid = hint("Mid", "Pick a sign.");
+        Editor4 editor = editor<Editor4>("lessOrEqual12", "A train may be at most 12 long.");
+        editor.mid = hint("mid", "Pick a sign.");
         editor.targetMidRec = make("TargetMidRec", -1, 6);
         editor.targetMidRec.AddComponent<Image>();
         editor.esButtons = make("Signs", 0, -6);
@@ -185,6 +163,22 @@ public static class Scenes
         editor.audioClips = clips(2);
         editor.trainGuy = guide();
         check(editor.validateAndSet);
+    }
+
+    // An editor's script with the fields that the editors name alike: the camera shake, the panel,
+    // the markers, the hint of its length limit and those of the two trains.
+    private static T editor<T>(string limit, string limitText) where T : Editor, new()
+    {
+        CameraShake shake = camera();
+        T editor = make(typeof(T).Name, 0, 0).AddComponent<T>();
+        wire(editor, "cameraShake", () => shake);
+        wire(editor, "inputPanel", panel);
+        wire(editor, "targetLeft", () => make("TargetLeft", -15, 4));
+        wire(editor, "targetRight", () => make("TargetRight", 14, 4));
+        wire(editor, limit, () => hint(limit, limitText));
+        wire(editor, "leftSide", () => hint("leftSide", "Build the left train."));
+        wire(editor, "rightSide", () => hint("rightSide", "Build the right train."));
+        return editor;
     }
 
     // The main camera, and the Menu button that every scene has.

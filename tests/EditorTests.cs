@@ -72,9 +72,7 @@ public class EditorTests
         Play.lay(trains[0], -3, 1);
         Assert.True(Play.shakes("Check"));
         Play.lay(trains[1], -3, -1);
-        Play.click("Check");
-        Commands.wait(2.5f);
-        Assert.Equal("Editor1", Play.scene);
+        Play.checkLeadsTo("Editor1");
     }
 
     [Fact]
@@ -83,11 +81,11 @@ public class EditorTests
         Play.load("Editor2");
         build(1);
         Assert.Equal(red, panel());
-        Assert.Single(Play.named("MoreThan1"));
+        Assert.Single(Play.named("moreThan1"));
         Play.drag(stock(3), -2, -4);
         Assert.Equal(green, panel());
         Play.drag(stock(9), 1, -4);
-        Assert.Single(Play.named("LessOrEqual10"));
+        Assert.Single(Play.named("lessOrEqual10"));
         Play.drag(Play.rods(true).Last(r => r.D.y == -4 && r.length == 9), -10, 6);
         Play.click("Check");
 
@@ -96,9 +94,7 @@ public class EditorTests
         Assert.True(Play.shakes("Colour5"));
         Play.click("Colour4");
         Assert.Single(Play.named("4x1(Clone)"));
-        Play.click("Check");
-        Commands.wait(2.5f);
-        Assert.Equal("Editor2", Play.scene);
+        Play.checkLeadsTo("Editor2");
     }
 
     [Fact]
@@ -106,11 +102,11 @@ public class EditorTests
     {
         Play.load("Editor3");
         build(10, 4);
-        Assert.Single(Play.named("LessOrEqual13"));
+        Assert.Single(Play.named("lessOrEqual13"));
         Assert.True(Play.shakes("Check"));
         Play.drag(Play.rods(true).Last(r => r.D.y == -4 && r.length == 10), -14, 6);
         Play.click("Check");
-        Assert.Single(Play.named("RightSide"));
+        Assert.Single(Play.named("rightSide"));
         build(2, 3);
         Play.click("Check");
         Engine.Frame();
@@ -121,9 +117,7 @@ public class EditorTests
         Assert.True(Play.shakes("Check"));
         Play.drag(Play.named("more(Clone)")[0].transform, 13, 8);
         Play.drag(Play.named("less(Clone)")[0].transform, -1, 0);
-        Play.click("Check");
-        Commands.wait(2.5f);
-        Assert.Equal("Editor3", Play.scene);
+        Play.checkLeadsTo("Editor3");
     }
 
     [Fact]
@@ -144,9 +138,7 @@ public class EditorTests
         Assert.Equal(new[] { 3, 5 }, Play.rods(false).Select(r => r.length));
         Assert.True(Play.shakes("Check"));
         Play.drag(Play.rods(true).Last(r => r.length == 2), -7, 2);
-        Play.click("Check");
-        Commands.wait(2.5f);
-        Assert.Equal("Editor4", Play.scene);
+        Play.checkLeadsTo("Editor4");
     }
 
     [Fact]

@@ -46,9 +46,7 @@ public class LevelFourToSixTests
         Play.load("Level4", 4, 12);
         Assert.True(Play.clickable("Reset"));
         Play.click("Colour" + trainLength());
-        Play.click("Check");
-        Commands.wait(2.5f);
-        Assert.Equal("MidScene2", Play.scene);
+        Play.checkLeadsTo("MidScene2");
         Assert.Equal(5, SaveLoadSystem.Load().level);
     }
 

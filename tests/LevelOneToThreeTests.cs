@@ -54,10 +54,7 @@ public class LevelOneToThreeTests
             Play.load("Level1", 1, 5);
         while (!Play.adding(Play.rods(true), cells().Count).Any());
         Play.lay(Play.adding(Play.rods(true), cells().Count).First(), firstCell(), 0);
-        Play.click("Check");
-        Assert.Single(Play.named("Fade(Clone)"));
-        Commands.wait(2.5f);
-        Assert.Equal("Level2", Play.scene);
+        Play.checkLeadsTo("Level2");
         Assert.Equal((2, 1), (SaveLoadSystem.Load().level, SaveLoadSystem.Load().exercise));
     }
 
@@ -104,9 +101,7 @@ public class LevelOneToThreeTests
         Assert.True(Play.shakes("Check"));
 
         Play.lay(trains[2], -5, -2);
-        Assert.False(Play.shakes("Check"));
+        Play.checkLeadsTo("Menu");
         Assert.Equal(1, LevelSystem.Instance.innerDict[3]);
-        Commands.wait(2.5f);
-        Assert.Equal("Menu", Play.scene);
     }
 }

@@ -58,6 +58,15 @@ public static class Play
         return named(name).Any(go => go.GetComponent<UnityEngine.UI.Button>() is var b && b.enabled && b.interactable);
     }
 
+    // A right answer fades, then loads the scene.
+    public static void checkLeadsTo(string scene)
+    {
+        click("Check");
+        Assert.Single(named("Fade(Clone)"));
+        Commands.wait(2.5f);
+        Assert.Equal(scene, Play.scene);
+    }
+
     // Clicks the button and tells whether the camera shook.
     public static bool shakes(string button)
     {
