@@ -36,7 +36,7 @@ public class LevelFourToSixTests
     }
 
     [Fact]
-    public void levelFourOffersResetFromExerciseFourAndEndsInMidSceneTwo()
+    public void levelFourOffersResetFromExerciseFourAndEndsInMidSceneTwoOrInAReplayTheMenu()
     {
         Play.load("Level4", 4, 4);
         int width = trainLength();
@@ -48,12 +48,17 @@ public class LevelFourToSixTests
         Play.click("Colour" + trainLength());
         Play.checkLeadsTo("MidScene2");
         Assert.Equal(5, SaveLoadSystem.Load().level);
+
+        Play.load("Level4", 7, 1, 12);
+        Play.click("Colour" + trainLength());
+        Play.checkLeadsTo("Menu");
+        Assert.Equal(1, LevelSystem.Instance.innerDict[4]);
     }
 
     [Fact]
     public void levelFiveIsSolvedByTheRightSignInEveryContainer()
     {
-        Play.load("Level5", 5, 4);
+        Play.load("Level5", 7, 1, 4);
         Assert.True(Play.shakes("Check"));
 
         List<GameObject> containers = Play.named("signContainer(Clone)");
@@ -69,7 +74,7 @@ public class LevelFourToSixTests
         for (int i = 0; i < rows.Length; i++)
             Play.drag(signs(right[i])[0].transform, -1, rows[i]);
         Assert.False(Play.shakes("Check"));
-        Assert.Equal(5, LevelSystem.Instance.exercise);
+        Assert.Equal((1, 5), (LevelSystem.Instance.exercise, LevelSystem.Instance.innerDict[5]));
     }
 
     [Fact]
