@@ -203,12 +203,16 @@ public abstract class Level : MonoBehaviour {
 
     private int lengthOnRow(int yCoord, bool left) {
         int length = 0;
-        foreach (Rectangle rec in rectangles) {
-            if (rec.D.y == yCoord && (left ? rec.D.x < CONTAINER_X_COORD : rec.D.x > CONTAINER_X_COORD)) {
-                length += rec.length;
-            }
+        foreach (Rectangle rec in recsOnRow(yCoord, left)) {
+            length += rec.length;
         }
         return length;
+    }
+
+    // the rods on row yCoord left or right of the container column
+    private List<Rectangle> recsOnRow(int yCoord, bool left) {
+        return rectangles.FindAll(rec => rec.D.y == yCoord
+            && (left ? rec.D.x < CONTAINER_X_COORD : rec.D.x > CONTAINER_X_COORD));
     }
 
     // the left rods form one train with no gap that ends at x = -2
@@ -224,14 +228,12 @@ public abstract class Level : MonoBehaviour {
     private bool fullTrain(int yCoord, bool left) {
         int minX = 100;
         int maxX = -100;
-        foreach (Rectangle rec in rectangles) {
-            if (rec.D.y == yCoord && (left ? rec.D.x < CONTAINER_X_COORD : rec.D.x > CONTAINER_X_COORD)) {
-                if (rec.D.x < minX) {
-                    minX = rec.D.x;
-                }
-                if (rec.D.x + rec.length > maxX) {
-                    maxX = rec.D.x + rec.length;
-                }
+        foreach (Rectangle rec in recsOnRow(yCoord, left)) {
+            if (rec.D.x < minX) {
+                minX = rec.D.x;
+            }
+            if (rec.D.x + rec.length > maxX) {
+                maxX = rec.D.x + rec.length;
             }
         }
         int length = lengthOnRow(yCoord, left);
