@@ -115,7 +115,7 @@ public class EditorTests
         Assert.Equal(new[] { 4, 2, 3 }, Play.rods(false).Select(r => r.length));
         Play.drag(Play.named("more(Clone)")[0].transform, -1, 0);
         Assert.True(Play.shakes("Check"));
-        Play.drag(Play.named("more(Clone)")[0].transform, 13, 8);
+        Play.drag(Play.named("more(Clone)")[0].transform, 10, 4);
         Play.drag(Play.named("less(Clone)")[0].transform, -1, 0);
         Play.checkLeadsTo("Editor3");
     }

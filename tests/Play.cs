@@ -28,7 +28,6 @@ public static class Play
         start(level, exercise, replayed);
         SceneManager.LoadScene(scene);
         Engine.Frame();
-        Engine.Frame();
     }
 
     public static string scene { get { return SceneManager.GetActiveScene().name; } }

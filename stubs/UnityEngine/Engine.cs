@@ -53,22 +53,27 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             if (sceneToLoad != null)
                 loadScene();
+            // Start runs before the frame's mouse events and Updates, as in the engine.
+            foreach (MonoBehaviour mb in liveBehaviours())
+                start(mb);
             mouseEvents();
             foreach (MonoBehaviour mb in liveBehaviours())
             {
-                if (mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
-                    continue;
-                if (!mb.started)
-                {
-                    mb.started = true;
-                    send(mb, "Start");
-                }
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy)
+                start(mb);
+                if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
                     send(mb, "Update");
             }
             runRoutines();
             destroyPending();
             Input.down = Input.up = false;
+        }
+
+        private static void start(MonoBehaviour mb)
+        {
+            if (mb.started || mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
+                return;
+            mb.started = true;
+            send(mb, "Start");
         }
 
         public static void MouseDown(Vector2 world) { moveMouse(world); Input.down = true; }
