@@ -78,15 +78,19 @@ public static class Scenes
         menu.popupWindow = window;
     }
 
-    // A level's script with the fields that the levels name alike: the markers on row markersY
-    // (left at x markerX, right at 14), the camera shake and the progress bar.
+    // A level's or exercise's script with the fields that they name alike: the markers on row
+    // markersY (left at x markerX, right at 14), the camera shake, the panel and the progress bar.
     private static T level<T>(int markersY, int markerX = -15) where T : Level, new()
     {
         CameraShake shake = camera();
-        GameObject bar = make("ProgressBar", 0, 8);
-        bar.AddComponent<Image>();
         T script = make(typeof(T).Name, 0, 0).AddComponent<T>();
-        script.progressBar = bar.AddComponent<ProgressBar>();
+        // the exercises of the editors show no progress
+        if (typeof(T).Name.StartsWith("Level"))
+        {
+            GameObject bar = make("ProgressBar", 0, 8);
+            bar.AddComponent<Image>();
+            script.progressBar = bar.AddComponent<ProgressBar>();
+        }
         wire(script, "cameraShake", () => shake);
         wire(script, "targetLeft", () => make("TargetLeft", markerX, markersY));
         wire(script, "targetRight", () => make("TargetRight", 14, markersY));
