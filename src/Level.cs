@@ -228,7 +228,9 @@ public abstract class Level : MonoBehaviour {
     private bool fullTrain(int yCoord, bool left) {
         int minX = 100;
         int maxX = -100;
+        int length = 0;
         foreach (Rectangle rec in recsOnRow(yCoord, left)) {
+            length += rec.length;
             if (rec.D.x < minX) {
                 minX = rec.D.x;
             }
@@ -236,7 +238,6 @@ public abstract class Level : MonoBehaviour {
                 maxX = rec.D.x + rec.length;
             }
         }
-        int length = lengthOnRow(yCoord, left);
         if (length == 0 || maxX - minX != length) {
             return false;
         }

@@ -90,7 +90,6 @@ namespace UnityEngine
             sceneToLoad = null;
             foreach (GameObject go in objects.ToArray())
                 destroyNow(go);
-            objects.Clear();
             routines.Clear();
             toDestroy.Clear();
             pressed = null;
@@ -132,7 +131,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy)
                     continue;
                 Collider2D col = go.GetComponent<Collider2D>();
-                if (col == null || !col.enabled || !col.bounds.contains(point))
+                if (col == null || !col.enabled || !col.bounds.meets(point, point))
                     continue;
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
                 int order = sr == null ? int.MinValue : sr.sortingOrder;

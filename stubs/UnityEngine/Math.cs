@@ -83,8 +83,6 @@ namespace UnityEngine
         public Vector3 min { get { return new Vector3(center.x - size.x / 2, center.y - size.y / 2, center.z - size.z / 2); } }
         public Vector3 max { get { return new Vector3(center.x + size.x / 2, center.y + size.y / 2, center.z + size.z / 2); } }
 
-        internal bool contains(Vector2 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y; }
-
         // True when this box and the area from low to high share a point.
         internal bool meets(Vector2 low, Vector2 high) { return min.x <= high.x && low.x <= max.x && min.y <= high.y && low.y <= max.y; }
     }
