@@ -72,19 +72,22 @@ public abstract class Level : MonoBehaviour {
     }
 
     /// <summary>
-    /// count random lengths, none negative, adding up to sum
+    /// count random lengths, none negative and none longer than the longest rod, adding up to sum
     /// </summary>
     protected List<int> randomRecs(int sum, int count) {
-        List<int> cuts = new List<int> { 0, sum };
-        for (int i = 1; i < count; ++i) {
-            cuts.Add(Random.Range(0, sum + 1));
-        }
-        cuts.Sort();
-
         List<int> lengths = new List<int>();
-        for (int i = 1; i < cuts.Count; ++i) {
-            lengths.Add(cuts[i] - cuts[i - 1]);
-        }
+        do {
+            List<int> cuts = new List<int> { 0, sum };
+            for (int i = 1; i < count; ++i) {
+                cuts.Add(Random.Range(0, sum + 1));
+            }
+            cuts.Sort();
+
+            lengths.Clear();
+            for (int i = 1; i < cuts.Count; ++i) {
+                lengths.Add(cuts[i] - cuts[i - 1]);
+            }
+        } while (lengths.Exists(l => l > 10));
         return lengths;
     }
 

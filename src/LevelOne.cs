@@ -56,8 +56,8 @@ public class LevelOne : Level {
     }
 
     public override void initExerciseSet() {
-        // Lengths summing to WIDTH are split into 2..5 parts; the predicate then drops some of
-        // them, so the fixed set may not fill the row by itself.
+        // Lengths summing to WIDTH are split into 2..5 parts of at most 10; the predicate then
+        // drops the empty ones, so the fixed set fills the row by itself.
         List<int> fixedRecsLenghts = new List<int>(randomRecs(WIDTH, Random.Range(2, 6)));
         fixedRecsLenghts.RemoveAll(recsToRemovePredicate);
 
@@ -92,6 +92,7 @@ public class LevelOne : Level {
 
             tmpGO = (GameObject)Resources.Load("Prefabs/Rectangles/"
             + recLength + "x1", typeof(GameObject));
+            tmpGO.GetComponent<Rectangle>().fixedmovement = false;
 
             // Wrap to a new row before a rectangle would cross the right target marker.
             if (tmpVect.x + recLength > (int)targetRight.transform.position.x - 1) {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Butterfly;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -49,10 +50,7 @@ public class LevelOneToThreeTests
     [Fact]
     public void theLastExerciseFadesIntoTheNextLevel()
     {
-        // the rods of a long row may not fill it: such a row is laid out again
-        do
-            Play.load("Level1", 1, 5);
-        while (!Play.adding(Play.rods(true), cells().Count).Any());
+        Play.load("Level1", 1, 5);
         Play.lay(Play.adding(Play.rods(true), cells().Count).First(), firstCell(), 0);
         Play.checkLeadsTo("Level2");
         Assert.Equal((2, 1), (SaveLoadSystem.Load().level, SaveLoadSystem.Load().exercise));
@@ -72,6 +70,22 @@ public class LevelOneToThreeTests
         Play.drag(rod, -10.3f, 4.2f);
         Assert.Equal(new Vector3(-10, 4, 0), rod.transform.position);
         Assert.Equal(new Vector2Int(-10, 4), rod.D);
+    }
+
+    [Fact]
+    public void levelOneRodsMoveAfterLevelTwoFixedItsBlock()
+    {
+        Play.load("Level2");
+        int block = modelLength();
+        Rectangle rod;
+        do
+        {
+            SceneManager.LoadScene("Level1");
+            Engine.Frame();
+            rod = Object.FindObjectsOfType<Rectangle>().FirstOrDefault(r => r.length == block);
+        } while (rod == null);
+        Play.drag(rod, -10, 4);
+        Assert.Equal(new Vector3(-10, 4, 0), rod.transform.position);
     }
 
     [Fact]
