@@ -63,13 +63,13 @@ public abstract class Editor : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the rectangles whose D corner falls on integer cells x -14..14, y -6..-2, ordered
-    /// bottom row first, then left to right; any outside that grid are dropped.
+    /// Returns the rectangles whose D corner falls on integer cells x -15..14, y -7..-2, all the
+    /// panel that the screen walls leave, ordered bottom row first, then left to right.
     /// </summary>
     protected List<Rectangle> keepUnordered(List<Rectangle> list){
         List<Rectangle> newList = new List<Rectangle>();
-        for(int yCoord=-6; yCoord < -1; yCoord++){
-            for(int xCoord=-14; xCoord < 15; xCoord++){
+        for(int yCoord=-7; yCoord < -1; yCoord++){
+            for(int xCoord=-15; xCoord < 15; xCoord++){
                 foreach(Rectangle rect in list){
                     if(rect.D.x == xCoord && rect.D.y == yCoord){
                         newList.Add(rect);

@@ -104,5 +104,7 @@ public class RecCounter : MonoBehaviour
     {
         current = 0;
         gameObject.GetComponentInChildren<Text>().text = current.ToString();
+        // Reset gives the used rods back to the stock, so plus works again.
+        plusButton.interactable = !greaterMAXThanLength;
     }
 }

@@ -54,6 +54,11 @@ public class EditorTests
         Play.click("Reset");
         Assert.True(Play.shakes("Undo"));
         Assert.Equal("0", text("RecCounter_3"));
+        for (int i = 0; i < 10; i++)
+            Play.click("Plus1");
+        Assert.False(Play.clickable("Plus1"));
+        Play.click("Reset");
+        Assert.True(Play.clickable("Plus1"));
         foreach (int length in new[] { 3, 2, 4 })
             Play.click("Plus" + length);
         Assert.True(Play.shakes("Check"));
@@ -107,7 +112,9 @@ public class EditorTests
         Play.drag(Play.rods(true).Last(r => r.D.y == -4 && r.length == 10), -14, 6);
         Play.click("Check");
         Assert.Single(Play.named("rightSide"));
-        build(2, 3);
+        // the panel reaches the screen walls
+        Play.drag(stock(2), -15, -7);
+        Play.drag(stock(3), -13, -7);
         Play.click("Check");
         Engine.Frame();
 
