@@ -64,7 +64,7 @@ public class LevelOneToThreeTests
         Vector3 start = rod.transform.position;
         Play.drag(rod, other.transform.position.x, other.transform.position.y);
         Assert.Equal(start, rod.transform.position);
-        Play.drag(rod, 16 - rod.length + 0.4f, 5);
+        Play.drag(rod, 20, 5);
         Assert.Equal(start, rod.transform.position);
 
         Play.drag(rod, -10.3f, 4.2f);

@@ -82,7 +82,12 @@ namespace UnityEngine
 
         public static void MouseUp(Vector2 world) { moveMouse(world); Input.up = true; }
 
-        private static void moveMouse(Vector2 world) { Input.mousePosition = Camera.main.WorldToScreenPoint(world); }
+        // the pointer stays on the screen
+        private static void moveMouse(Vector2 world)
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(world);
+            Input.mousePosition = new Vector3(Math.Clamp(screen.x, 0, Screen.width), Math.Clamp(screen.y, 0, Screen.height), screen.z);
+        }
 
         private static void loadScene()
         {
