@@ -15,6 +15,8 @@ public abstract class Level : MonoBehaviour {
     private const int SIGNS_Y_COORD = 6;
     // x of the sign containers between the left and the right train
     private const int CONTAINER_X_COORD = -1;
+    // there are rod prefabs for lengths 1 to 10 only
+    private const int LONGEST_ROD = 10;
 
     protected int WIDTH;
     // rails run from targetXCoord to its mirror
@@ -66,9 +68,9 @@ public abstract class Level : MonoBehaviour {
         return !rec.fixedmovement;
     }
 
-    // there are rod prefabs for lengths 1 to 10 only
+    // lengths that have no rod
     protected bool recsToRemovePredicate(int length) {
-        return length < 1 || length > 10;
+        return length < 1 || length > LONGEST_ROD;
     }
 
     /// <summary>
@@ -87,7 +89,7 @@ public abstract class Level : MonoBehaviour {
             for (int i = 1; i < cuts.Count; ++i) {
                 lengths.Add(cuts[i] - cuts[i - 1]);
             }
-        } while (lengths.Exists(l => l > 10));
+        } while (lengths.Exists(l => l > LONGEST_ROD));
         return lengths;
     }
 
@@ -164,7 +166,7 @@ public abstract class Level : MonoBehaviour {
             List<int> train = new List<int>();
             int rest = Random.Range(1, WIDTH + 1);
             while (rest > 0) {
-                int len = Random.Range(1, (rest < 10 ? rest : 10) + 1);
+                int len = Random.Range(1, (rest < LONGEST_ROD ? rest : LONGEST_ROD) + 1);
                 train.Add(len);
                 rest -= len;
             }
