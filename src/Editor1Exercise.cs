@@ -116,8 +116,9 @@ public class Editor1Exercise : Level
             rectangles.Add(Instantiate(this.tmpGO, new Vector3(pos.x,pos.y, 0), Quaternion.identity).GetComponent<Rectangle>());
             this.targetXCoordE += rec.length;
         }
-        // Puts the x cursor back on the centred start for the next reset.
+        // Puts the cursors back on the centred start and the first rail for the next reset.
         this.targetXCoordE = -(int)Mathf.Floor(WIDTH / 2);
+        this.targetYCoordE = 1;
     }
 
     /// <summary>

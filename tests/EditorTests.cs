@@ -72,6 +72,9 @@ public class EditorTests
         Assert.Equal("Editor1Exercise", Play.scene);
         Assert.Equal(new[] { 3, 2 }, Play.rods(false).Select(r => r.length));
         Assert.Equal(3, Play.rods(false)[0].D.y);
+        Object.FindObjectsOfType<Editor1Exercise>()[0].reset();
+        Engine.Frame();
+        Assert.Equal(new[] { -1f, 1f }, Play.named("Blockade(Clone)").Select(b => b.transform.position.y).Distinct().Order());
         Play.click("Reorganize");
         List<List<Rectangle>> trains = Play.split(Play.rods(true), 5);
         Play.lay(trains[0], -3, 1);
