@@ -11,6 +11,9 @@ using UnityEngine.SceneManagement;
 public class CameraShake : MonoBehaviour
 {
     public GameObject sprite;
+    // Shakes still running; only the first keeps the position to restore.
+    private int shakes = 0;
+    private Vector3 originalPosition;
 
     /// <summary>
     /// Coroutine that fades a full-screen sprite in over one second, out over one second, then
@@ -46,10 +49,13 @@ public class CameraShake : MonoBehaviour
 
     /// <summary>
     /// Jitters the camera around the origin in x and y for the given seconds, keeping z, then
-    /// restores the position it had on entry.
+    /// restores the position it had before the first of any overlapping shakes.
     /// </summary>
     public System.Collections.IEnumerator Shake(float duration, float magnitude){
-        Vector3 originalPosition = transform.localPosition;
+        if(shakes == 0){
+            originalPosition = transform.localPosition;
+        }
+        shakes++;
 
         float elapsed = 0.0f;
 
@@ -65,5 +71,6 @@ public class CameraShake : MonoBehaviour
             yield return null;
         }
          transform.localPosition = originalPosition;
+         shakes--;
     }
 }

@@ -117,14 +117,8 @@ public class Editor2 : Editor
             this.inputPanel.GetComponent<Image>().color = whiteAlpha;
         
         }else if(set.Count > 1 || maxX-minX != recsLength || recsLength > 10 || Editor2.recsCount < 2){
-            if(recsLength > 10){
-                this.lessOrEqual10.SetActive(true);
-            }
-            // recsLength below 2 means one piece of length 1; a single longer piece is red with no
-            // hint shown.
-            if(recsLength < 2){
-                this.moreThan1.SetActive(true);
-            }
+            this.lessOrEqual10.SetActive(recsLength > 10);
+            this.moreThan1.SetActive(Editor2.recsCount < 2);
             this.inputPanel.GetComponent<Image>().color = redAlpha;
         }else{
             this.lessOrEqual10.SetActive(false);

@@ -188,8 +188,6 @@ public class LevelFive : Level
             else
             {
                 // In replay mode the counter wraps to 1 after 10 and the game returns to the menu.
-                // The reset below can still run on that final exercise because endOfLevels stays
-                // false.
                 levelSystem.innerDict[5]++;
                 levelSystem.SaveGame();
                 if (levelSystem.innerDict[5] > 10)
@@ -197,6 +195,7 @@ public class LevelFive : Level
                     levelSystem.innerDict[5] = 1;
                     levelSystem.SaveGame();
                     StartCoroutine(cameraShake.Correct("Menu"));
+                    endOfLevels = true;
                 }
             }
 

@@ -310,6 +310,7 @@ public class LevelFour : Level
                     levelSystem.innerDict[4] = 1;
                     levelSystem.SaveGame();
                     StartCoroutine(cameraShake.Correct("Menu"));
+                    endOfLevels = true;
                 }
             }
             if (!endOfLevels)

@@ -210,6 +210,7 @@ public class LevelOne : Level {
                     levelSystem.innerDict[1] = 1;
                     levelSystem.SaveGame();
                     StartCoroutine(cameraShake.Correct("Menu"));
+                    willProceedGame = true;
                 }
             }
 

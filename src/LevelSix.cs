@@ -223,9 +223,9 @@ public class LevelSix : Level {
                     levelSystem.innerDict[6] = 1;
                     levelSystem.SaveGame();
                     StartCoroutine(cameraShake.Correct("Menu"));
+                    willProceedGame = true;
                 }
             }
-            // Unlike other levels, the replay path resets even after wrapping to the menu.
             if (!willProceedGame) {
                 reset();
             }

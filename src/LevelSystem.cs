@@ -101,8 +101,7 @@ public sealed class LevelSystem {
             str += "[" + kvp.Key + "] = " + kvp.Value + "; ";
         }
 
-        // The result of Remove is discarded, so the trailing space stays.
-        str.Remove(str.Length - 1);
+        str = str.Remove(str.Length - 1);
         return "\nLevel: " + instance.level + " Exercise: " +
             instance.exercise + " --- " + str;
     }

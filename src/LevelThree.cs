@@ -271,6 +271,7 @@ public class LevelThree : Level {
                     currRecCount = 2;
                     levelSystem.SaveGame();
                     StartCoroutine(cameraShake.Correct("Menu"));
+                    willProceedGame = true;
                 }
 
             }

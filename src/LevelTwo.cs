@@ -198,6 +198,7 @@ public class LevelTwo : Level {
                     levelSystem.innerDict[2] = 1;
                     levelSystem.SaveGame();
                     StartCoroutine(cameraShake.Correct("Menu"));
+                    willProceedGame = true;
                 }
 
             }

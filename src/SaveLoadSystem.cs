@@ -30,7 +30,7 @@ public static class SaveLoadSystem
             // The binder restricts which types the stored stream may create during
             // deserialisation.
             formatter.Binder = new SaveDataBinder();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             // Anything other than GameData at the root yields null, which Menu treats as no save.
             GameData data = formatter.Deserialize(stream) as GameData;
