@@ -77,8 +77,8 @@ public class Editor3 : Editor
         int sum = 0;
         // Start values lie outside any rod coordinate, so the first rod in the panel replaces
         // them.
-        int under89 = 200;
-        int over89 = -200;
+        int minX = MOST_LEFT;
+        int maxX = MOST_RIGHT;
         HashSet<int> posY = new HashSet<int>();
 
         foreach (Rectangle r in initRectangles)
@@ -88,13 +88,13 @@ public class Editor3 : Editor
                 sum += r.length;
                 posY.Add((int)r.rectangleGO.transform.position.y);
 
-                if (r.A.x < under89)
+                if (r.A.x < minX)
                 {
-                    under89 = r.A.x;
+                    minX = r.A.x;
                 }
-                if (r.B.x > over89)
+                if (r.B.x > maxX)
                 {
-                        over89 = r.B.x;
+                        maxX = r.B.x;
                 }
             }
         }
@@ -105,7 +105,7 @@ public class Editor3 : Editor
         {
             inputPanel.GetComponent<Image>().color = whiteAlpha;
         }
-        else if (posY.Count > 1 || (over89 - under89) != sum)
+        else if (posY.Count > 1 || (maxX - minX) != sum)
         {
             inputPanel.GetComponent<Image>().color = redAlpha;
         }
@@ -178,8 +178,8 @@ public class Editor3 : Editor
             }
         }
         // The list stays static so the next scene can read it after the scene loads.
-        leftRecs = new List<Rectangle>(keepUnordered(leftRecs));
-        rightRecs = new List<Rectangle>(keepUnordered(rightRecs));
+        leftRecs = keepUnordered(leftRecs);
+        rightRecs = keepUnordered(rightRecs);
         step++;
         leftSide.SetActive(false);
         rightSide.SetActive(true);

@@ -101,8 +101,8 @@ public class Editor4 : Editor
     bool validateRectsInPanel()
     {
         int sum = 0;
-        int under11 = 200;
-        int over11 = -200;
+        int minX = MOST_LEFT;
+        int maxX = MOST_RIGHT;
         HashSet<int> posY = new HashSet<int>();
 
         foreach (Rectangle r in initRectangles)
@@ -112,13 +112,13 @@ public class Editor4 : Editor
                 sum += r.length;
                 posY.Add((int)r.rectangleGO.transform.position.y);
 
-                if (r.A.x < under11)
+                if (r.A.x < minX)
                 {
-                    under11 = r.A.x;
+                    minX = r.A.x;
                 }
-                if (r.B.x > over11)
+                if (r.B.x > maxX)
                 {
-                    over11 = r.B.x;
+                    maxX = r.B.x;
                 }
             }
         }
@@ -129,7 +129,7 @@ public class Editor4 : Editor
         {
             inputPanel.GetComponent<Image>().color = whiteAlpha;
         }
-        else if (posY.Count > 1 || (over11 - under11) != sum)
+        else if (posY.Count > 1 || (maxX - minX) != sum)
         {
             inputPanel.GetComponent<Image>().color = redAlpha;
         }
@@ -231,8 +231,8 @@ public class Editor4 : Editor
                 }
             }
         }
-        leftRecs = new List<Rectangle>(keepUnordered(leftRecs));
-        rightRecs = new List<Rectangle>(keepUnordered(rightRecs));
+        leftRecs = keepUnordered(leftRecs);
+        rightRecs = keepUnordered(rightRecs);
         step++;
         leftSide.SetActive(false);
         rightSide.SetActive(true);
