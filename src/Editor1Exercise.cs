@@ -134,10 +134,10 @@ public class Editor1Exercise : Level
                 if(rec.D.y == yRailCoord){
                     sumOfLengths += rec.length;
                     if(rec.D.x < minX){
-                        minX = (int)rec.D.x;
+                        minX = rec.D.x;
                     }
                     if(rec.D.x + rec.length > maxX){
-                        maxX = (int)rec.D.x + rec.length;
+                        maxX = rec.D.x + rec.length;
                     }
                 }
             }
@@ -150,7 +150,7 @@ public class Editor1Exercise : Level
     }
 
     public override void validateLevel(){
-        bool treat = true;
+        bool allRailsFull = true;
         List<int> yCoords = new List<int>();
         // Rails sit at y 1, -1, -3 as in inputTargets; a row count outside 1-3 checks nothing and
         // counts as correct.
@@ -172,10 +172,10 @@ public class Editor1Exercise : Level
         }
         foreach(int yCoord in yCoords){
             if(validateAllRecsOnRail(yCoord) == false){
-                treat = false;
+                allRailsFull = false;
             }
         }
-        if(treat){
+        if(allRailsFull){
             StartCoroutine(this.cameraShake.Correct("Editor1"));
         }else{
             StartCoroutine(this.cameraShake.Shake(.2f, .2f));

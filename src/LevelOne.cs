@@ -58,10 +58,10 @@ public class LevelOne : Level {
     public override void initExerciseSet() {
         // Lengths summing to WIDTH are split into 2..5 parts of at most 10; the predicate then
         // drops the empty ones, so the fixed set fills the row by itself.
-        List<int> fixedRecsLenghts = new List<int>(randomRecs(WIDTH, Random.Range(2, 6)));
-        fixedRecsLenghts.RemoveAll(recsToRemovePredicate);
+        List<int> fixedRecsLengths = randomRecs(WIDTH, Random.Range(2, 6));
+        fixedRecsLengths.RemoveAll(recsToRemovePredicate);
 
-        foreach (int l in fixedRecsLenghts) {
+        foreach (int l in fixedRecsLengths) {
             inputRectangle(1, l);
         }
 
@@ -76,12 +76,12 @@ public class LevelOne : Level {
         tmpGO = (GameObject)Resources.Load("Prefabs/Other/Target_Rec", typeof(GameObject));
         for (int j = 0; j < WIDTH; j++) {
             // Integer division centres the grid; for WIDTH 7 the cells run from x = -3 to 3.
-            GameObject rayRecGrid = Instantiate(tmpGO, new Vector2(-WIDTH / 2 + j, targetYCoord), Quaternion.identity);
+            GameObject targetCell = Instantiate(tmpGO, new Vector2(-WIDTH / 2 + j, targetYCoord), Quaternion.identity);
             if (j == 0) {
-                initTargetX = (int)rayRecGrid.GetComponent<Transform>().position.x;
+                initTargetX = (int)targetCell.transform.position.x;
             }
 
-            targetRecs.Add(rayRecGrid);
+            targetRecs.Add(targetCell);
             targetXCoord++;
         }
     }
@@ -162,8 +162,8 @@ public class LevelOne : Level {
             }
         }
 
-        bool redundantManager = false;
-        int hasPassedThroughSpecYCoord = -100;
+        bool offTargetRow = false;
+        int rowStartX = -100;
 
         int lengthOfTargetRectsTogether = 0;
         foreach (Rectangle rec in rectangles) {
@@ -176,11 +176,11 @@ public class LevelOne : Level {
                 // The row must start at the first target cell, whose x was captured when the grid
                 // was built.
                 if (rec.A.x == initTargetX) {
-                    hasPassedThroughSpecYCoord = initTargetX;
+                    rowStartX = initTargetX;
                 }
 
                 if (rec.D.y != targetYCoord) {
-                    redundantManager = true;
+                    offTargetRow = true;
                     break;
                 }
             }
@@ -188,8 +188,8 @@ public class LevelOne : Level {
 
         // All four checks together: one continuous run, anchored at the left target cell, with
         // total length equal to WIDTH.
-        if (counter == 4 && !redundantManager
-            && hasPassedThroughSpecYCoord != -100 && lengthOfTargetRectsTogether == WIDTH) {
+        if (counter == 4 && !offTargetRow
+            && rowStartX != -100 && lengthOfTargetRectsTogether == WIDTH) {
 
             bool willProceedGame = false;
             if (levelSystem.level == 1) {

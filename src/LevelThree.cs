@@ -223,22 +223,22 @@ public class LevelThree : Level {
     private bool validateAllRecsOnRail(int yRailCoord) {
         // Tracks the leftmost D.x and rightmost end of the playable rectangles on this rail; span
         // and total length both equal to WIDTH means no gaps or overlaps.
-        int metersPerXCoord = 100;
-        int metersPerXCoordLength = -100;
+        int minX = 100;
+        int maxX = -100;
 
-        int recsPerRail = 0;
+        int sumOfLengths = 0;
         foreach (Rectangle rec in rectangles) {
             if (!rec.fixedmovement && rec.D.y == yRailCoord) {
-                recsPerRail += rec.length;
-                if (rec.D.x < metersPerXCoord) {
-                    metersPerXCoord = rec.D.x;
+                sumOfLengths += rec.length;
+                if (rec.D.x < minX) {
+                    minX = rec.D.x;
                 }
-                if (rec.D.x + rec.length > metersPerXCoordLength) {
-                    metersPerXCoordLength = rec.D.x + rec.length;
+                if (rec.D.x + rec.length > maxX) {
+                    maxX = rec.D.x + rec.length;
                 }
             }
         }
-        if (metersPerXCoordLength - metersPerXCoord != WIDTH || recsPerRail != WIDTH) {
+        if (maxX - minX != WIDTH || sumOfLengths != WIDTH) {
             return false;
         }
         return true;
@@ -247,8 +247,8 @@ public class LevelThree : Level {
     public override void validateLevel() {
         bool levelSuccess = true;
         // Every one of the three rails must be filled; all are checked even after one fails.
-        foreach (int yDimension in threeYCoords) {
-            if (!validateAllRecsOnRail(yDimension)) {
+        foreach (int yCoord in threeYCoords) {
+            if (!validateAllRecsOnRail(yCoord)) {
                 levelSuccess = false;
             }
         }

@@ -138,7 +138,7 @@ public class LevelTwo : Level {
     public override void validateLevel() {
         Dictionary<Vector2Int, int> controlDict = new Dictionary<Vector2Int, int>();
 
-        int metersFullLength = 0;
+        int fullLength = 0;
         foreach (Rectangle rec in rectangles) {
             // Only playable rectangles count, so the fixed model block on its own row is ignored.
             if (!rec.fixedmovement && rec.D.y == targetYCoord) {
@@ -169,7 +169,7 @@ public class LevelTwo : Level {
                 else {
                     controlDict[rec.D] += 1;
                 }
-                metersFullLength += rec.length;
+                fullLength += rec.length;
             }
         }
 
@@ -181,7 +181,7 @@ public class LevelTwo : Level {
         }
 
         // Four single-count corners mean one gap-free run; its length must equal WIDTH.
-        if (counter == 4 && metersFullLength == WIDTH) {
+        if (counter == 4 && fullLength == WIDTH) {
             bool willProceedGame = false;
             if (levelSystem.level == 2) {
                 willProceedGame = levelSystem.exerciseUp(5);
