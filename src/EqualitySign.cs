@@ -11,7 +11,7 @@ public class EqualitySign : MonoBehaviour
     bool smartDrag = true;
 
     SpriteRenderer spriteRenderer;
-    CircleCollider2D CircleCollider2D;
+    CircleCollider2D circleCollider2D;
     Collider2D[] overlap;
     Vector2 initPosition;
     Vector2 initPositionMouse;
@@ -24,10 +24,10 @@ public class EqualitySign : MonoBehaviour
 
     void Start()
     {
-        CircleCollider2D = GetComponent<CircleCollider2D>();
+        circleCollider2D = GetComponent<CircleCollider2D>();
         // The overlap list includes this sign's own collider, so more than one hit means something
         // else is there.
-        overlap = Physics2D.OverlapAreaAll(CircleCollider2D.bounds.min, CircleCollider2D.bounds.max);
+        overlap = Physics2D.OverlapAreaAll(circleCollider2D.bounds.min, circleCollider2D.bounds.max);
         spriteRenderer = GetComponent<SpriteRenderer>();
     }
 
@@ -42,7 +42,7 @@ public class EqualitySign : MonoBehaviour
                 // Keeps the grab offset so the sign does not jump to the cursor.
                 transform.position = initPositionObject + (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - initPositionMouse;    
             }
-            overlap = Physics2D.OverlapAreaAll(CircleCollider2D.bounds.min, CircleCollider2D.bounds.max);
+            overlap = Physics2D.OverlapAreaAll(circleCollider2D.bounds.min, circleCollider2D.bounds.max);
         }
     }
 

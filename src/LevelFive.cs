@@ -116,7 +116,7 @@ public class LevelFive : Level
             {
                 tmpGO = (GameObject)Resources.Load("Prefabs/Rectangles/" + num.ToString() + "x1", typeof(GameObject));
                 tmpGO.GetComponent<Rectangle>().fixedmovement = true;
-                rectangles.Add(Object.Instantiate(tmpGO, new Vector3(vect.x, vect.y, 0), Quaternion.identity).GetComponent<Rectangle>());
+                rectangles.Add(Instantiate(tmpGO, new Vector3(vect.x, vect.y, 0), Quaternion.identity).GetComponent<Rectangle>());
                 vect.x += num;
             }
             vect.x = -1;
@@ -125,7 +125,7 @@ public class LevelFive : Level
             if (i % 2 == 1)
             {
                 tmpGO = (GameObject)Resources.Load("Prefabs/EqualitySigns/signContainer", typeof(GameObject));
-                GameObject go = Object.Instantiate(tmpGO, new Vector3(vect.x, vect.y, 0), Quaternion.identity);
+                GameObject go = Instantiate(tmpGO, new Vector3(vect.x, vect.y, 0), Quaternion.identity);
                 containers.Add(go);
             }
             if (i % 2 == 1 && i != 0)

@@ -13,7 +13,7 @@ public class LevelFour : Level
     private int currentPickedColour;
     private int previousWidth;
     private Vector2Int targetVect;
-    private int targetYCoordL4;
+    private int targetYCoord;
     private int prevX;
     private List<int> lengthsToInit;
 
@@ -27,7 +27,7 @@ public class LevelFour : Level
         prevX = 0;
         // This runs before reset, so the target row always sits two units below the targetLeft
         // marker.
-        targetYCoordL4 = (int)targetLeft.transform.position.y - 2;
+        targetYCoord = (int)targetLeft.transform.position.y - 2;
         reset();
     }
     #endregion
@@ -37,7 +37,7 @@ public class LevelFour : Level
     {
         // targetRec is destroyed here and again in setEmptyTargetRec; both calls come before a new
         // one is instantiated.
-        UnityEngine.Object.Destroy(targetRec);
+        Destroy(targetRec);
         destroyGOFromList(rectangles, true);
         destroyGOFromList(targetZones);
         removeColour();
@@ -96,9 +96,9 @@ public class LevelFour : Level
             randomInt = UnityEngine.Random.Range(0, list.Count);
         }
         // Ordering by a fresh Guid shuffles the bars so that their left-to-right order is random.
-        foreach(int arrIndex in list[randomInt].OrderBy(x => Guid.NewGuid()).ToList())
+        foreach(int length in list[randomInt].OrderBy(x => Guid.NewGuid()).ToList())
         {
-            lengthsToInit.Add(arrIndex);
+            lengthsToInit.Add(length);
         }
     }
 
@@ -130,17 +130,17 @@ public class LevelFour : Level
 
     private void setupWIDTHAndRecsCount()
     {
-        int currentLevel;
+        int currentExercise;
         if (levelSystem.level == 4)
         {
-            currentLevel = levelSystem.exercise;
+            currentExercise = levelSystem.exercise;
         }
         else
         {
-            currentLevel = levelSystem.innerDict[4];
+            currentExercise = levelSystem.innerDict[4];
         }
 
-        switch (currentLevel)
+        switch (currentExercise)
         {
             case 1:
                 WIDTH = 2;
@@ -230,7 +230,7 @@ public class LevelFour : Level
         // The row start is centred around -(WIDTH/2) with a jitter of -1, 0 or +1. It is re-rolled
         // until it differs from the previous exercise, so the row visibly moves.
         targetVect.x = - (WIDTH / 2) + UnityEngine.Random.Range(-1, 2);
-        targetVect.y = targetYCoordL4;
+        targetVect.y = targetYCoord;
 
         while(targetVect.x == prevX)
         {
@@ -243,25 +243,25 @@ public class LevelFour : Level
         setEmptyTargetRec("Prefabs/EmptyTargetRecs/emptyTargetRec" + WIDTH.ToString());
         inputTargetZone(targetVect.x, targetVect.y);
 
-        float xTmp = targetVect.x;
+        int xTmp = targetVect.x;
 
         foreach (int num in lengthsToInit)
         {
             tmpGO = (GameObject)Resources.Load("Prefabs/Rectangles/" + num.ToString() + "x1", typeof(GameObject));
             tmpGO.GetComponent<Rectangle>().fixedmovement = true;
-            rectangles.Add(UnityEngine.Object.Instantiate(tmpGO, new Vector3(targetVect.x, targetVect.y, 0), Quaternion.identity).GetComponent<Rectangle>());
+            rectangles.Add(Instantiate(tmpGO, new Vector3(targetVect.x, targetVect.y, 0), Quaternion.identity).GetComponent<Rectangle>());
             targetVect.x += num;
         }
         // targetVect.x is restored to the row start because setEmptyTargetRec places the picked
         // bar at targetVect, three units below.
-        targetVect.x = (int)xTmp;
+        targetVect.x = xTmp;
     }
 
     private void setEmptyTargetRec(string path)
     {
         Destroy(targetRec);
         tmpGO = (GameObject)Resources.Load(path, typeof(GameObject));
-        targetRec = UnityEngine.Object.Instantiate(tmpGO, new Vector3(targetVect.x, targetVect.y - 3, 0), Quaternion.identity);        
+        targetRec = Instantiate(tmpGO, new Vector3(targetVect.x, targetVect.y - 3, 0), Quaternion.identity);        
     }
 
     public void pickColour(int colourInt)

@@ -45,11 +45,11 @@ public class LevelSix : Level {
     }
 
     private void addRandomToAnyPair() {
-        foreach (List<int> _l in controlList) {
+        foreach (List<int> train in controlList) {
             // Some pairs get one extra block so each side stays below a total of 12;
             // Random.Range(1, n) yields 1..n-1, keeping the sum at most 11.
-            if (Random.Range(0, 2) == 0 && 12 - _l.Sum() > 0) {
-                _l.Add(Random.Range(1, 12 - _l.Sum()));
+            if (Random.Range(0, 2) == 0 && 12 - train.Sum() > 0) {
+                train.Add(Random.Range(1, 12 - train.Sum()));
             }
         }
     }

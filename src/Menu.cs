@@ -112,7 +112,7 @@ public class Menu : MonoBehaviour
         // levels, then saves so the reset survives a restart.
         levelSystem.level = 1;
         levelSystem.exercise = 1;
-        levelSystem.innerDict = new Dictionary<Int32, Int32> { { 1, 1 }, { 2, 1 }, { 3, 1 }, { 4, 1 }, { 5, 1 }, { 6, 1 } };
+        levelSystem.innerDict = new Dictionary<int, int> { { 1, 1 }, { 2, 1 }, { 3, 1 }, { 4, 1 }, { 5, 1 }, { 6, 1 } };
         levelSystem.SaveGame();
     }
 
