@@ -50,7 +50,7 @@ public abstract class Editor : MonoBehaviour
                     posV.x = startX;
                     posV.y--;
                 }
-                for(int recA=0; recA < entry.Value; recA++){
+                for(int i=0; i < entry.Value; i++){
                     this.tmpGO = (GameObject)Resources.Load("Prefabs/Rectangles/" + entry.Key.ToString() + "x1", typeof(GameObject));
                     // This changes the prefab asset itself, so every later Instantiate of it
                     // inherits the flag.

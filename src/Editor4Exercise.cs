@@ -162,22 +162,22 @@ public class Editor4Exercise : Level
     {
         int rowEqualitySign = (int)container.transform.position.y;
         string nameSign = equalitySign.name;
-        int columnLeft = getLengthLeft(rowEqualitySign);
-        int columnRight = getLengthRight(rowEqualitySign);
+        int lengthLeft = getLengthLeft(rowEqualitySign);
+        int lengthRight = getLengthRight(rowEqualitySign);
 
-        // The sign is checked against the column lengths on the sign's row, and both trains must
+        // The sign is checked against the train lengths on the sign's row, and both trains must
         // also be full.
-        if (nameSign.StartsWith("equal") && (columnLeft != columnRight))
+        if (nameSign.StartsWith("equal") && (lengthLeft != lengthRight))
         {
             return false;
         }
 
-        if (nameSign.StartsWith("less") && (columnLeft >= columnRight))
+        if (nameSign.StartsWith("less") && (lengthLeft >= lengthRight))
         {
             return false;
         }
 
-        if (nameSign.StartsWith("more") && (columnLeft <= columnRight))
+        if (nameSign.StartsWith("more") && (lengthLeft <= lengthRight))
         {
             return false;
         }
